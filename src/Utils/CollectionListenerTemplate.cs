@@ -1,0 +1,332 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.ComponentModel;
+using System.Collections;
+using System.Linq.Expressions;
+
+namespace LanviVex.Utils
+{
+    /// <summary>
+    /// <para>This class allow you to watch the changes of a collection
+    /// on a source class and copy them onto a target collection of the
+    /// target class.</para>
+    /// 
+    /// <para>To achieve you listener subscribe on PropertyChanged event,
+    /// this methods is known to have his flaws when you have a lot of 
+    /// of informations but only this methods is usable for the moment.</para>
+    /// </summary>
+    public class CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget>
+        : CollectionListenerTemplate<TItem, TSource, TTarget>
+    {
+        #region properties
+        private Func<TItem, TTargetItem> _CreateTarget;
+        public Func<TItem, TTargetItem> CreateTarget
+        {
+            get { return _CreateTarget; }
+            private set
+            {
+                if (value != _CreateTarget)
+                {
+                    _CreateTarget = value;
+                    OnPropertyChanged("CreateTarget");
+                }
+            }
+        }
+
+        private readonly string _TargetCollection;
+        /// <summary>
+        /// The name of the collection property on the target.
+        /// </summary>
+        public string TargetCollection
+        {
+            get { return _TargetCollection; }
+        }
+
+        #endregion
+
+        #region variables
+        private List<Action<CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs>> _OnAddActions
+            = new List<Action<CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs>>();
+        private List<Action<CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs>> _OnRemoveActions
+            = new List<Action<CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs>>();
+        #endregion // variables
+
+        #region ctors
+        public CollectionListenerTemplate(string sourceCollection, string targetCollection, Binder<TSource, TTarget> binder = null)
+            : base(sourceCollection, binder)
+        {
+            _TargetCollection = targetCollection;
+            _CreateTarget = (s) => default(TTargetItem);
+        }
+        #endregion
+
+        #region fluent methods
+        public CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget> CreateTargetItem(Func<TItem, TTargetItem> create)
+        {
+            CreateTarget = create;
+            return this;
+        }
+        /// <inheritdoc/>
+        public new CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget> OnAdd(Action<CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs> action)
+        {
+            base.OnAdd(i =>
+            {
+                CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs args = (CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs)i;
+                action(args);
+            });
+
+            return this;
+        }
+        /// <inheritdoc/>
+        public new CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget> OnRemove(Action<CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs> action)
+        {
+            base.OnRemove(i =>
+            {
+                CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs args = (CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs)i;
+                action(args);
+            });
+
+            return this;
+        }
+        #endregion
+
+        /// <summary>
+        /// This methods allow you to subscribe a binding.
+        /// </summary>
+        /// <param name="source"></param>
+        /// <param name="target"></param>
+        /// <returns></returns>
+        public new CollectionListenerSubscription Listen(TSource source, TTarget target)
+        {
+            return new CollectionListenerSubscription(this, source, target);
+        }
+
+        /// <inheritdoc/>
+        protected override ISubscription OnListenCore(object source, object target)
+        {
+            // this methods break the DRY priciple, i know
+            return this.Listen((TSource)source, (TTarget)target);
+        }
+
+        /// <summary>
+        /// <para>This class store every parameters that you give to the FluentCollectionListener
+        /// and watch the PropertyChanged event of the source to transform and relay the event to
+        /// the target collection.</para>
+        /// 
+        /// <para>Normaly you get this class from this method : <see cref="CollectionListenerTemplate&lt;TItem, TSource, TTarget&gt;.Listen(TSource, TTarget)"/></para>
+        /// </summary>
+        public new class CollectionListenerSubscription : CollectionListenerTemplate<TItem, TSource>.CollectionListenerSubscription
+        {
+            /// <summary>
+            /// Simple constructor for these class.
+            /// </summary>
+            /// <param name="template">The template for these subscription.</param>
+            /// <param name="source">The source of these subscription.</param>
+            /// <param name="target">The target of these subscription.</param>
+            public CollectionListenerSubscription(CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget> template, TSource source, TTarget target)
+                : base(template, source)
+            {
+                _Target = target;
+
+
+                ExtensionRepository.SetExtension(_MappingExtension);
+
+                Template.PropertyChanged += Template_PropertyChanged;
+                
+                Subscribe();
+             }
+
+            /// <summary>
+            /// Handle what's happen when a property of the template is changing.
+            /// So when you override one of the property of the template.
+            /// </summary>
+            /// <param name="sender"></param>
+            /// <param name="e"></param>
+            private void Template_PropertyChanged(object sender, PropertyChangedEventArgs e)
+            {
+                if (e.PropertyName == NotifyPropertyChangedBase.GetPropertyName<Func<TItem, TTargetItem>>(() => Template.CreateTarget))
+                {
+                    int i;
+                    i = 0;
+                    foreach (TItem item in Collection)
+                    {
+                        RemoveItem(item);
+                    }
+                    
+                    foreach (TItem item in Collection)
+                    {
+                        AddItem(item, i);
+                        i++;
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Old fashioned destructor.
+            /// </summary>
+            protected override void DisposeCore()
+            {
+                base.DisposeCore();
+
+                Template.PropertyChanged -= Template_PropertyChanged;
+            }
+            
+            public Binder<TNewSource, TNewTarget> CreateChildBinder<TNewSource, TNewTarget>(
+                TNewSource source, TNewTarget target)
+                where TNewSource : INotifyPropertyChanged
+            {
+                Binder<TNewSource, TNewTarget> binder = new Binder<TNewSource, TNewTarget>();
+
+                this.AddChildSubscription(
+                        binder.Listen(source, target));
+
+                return binder;
+            }
+
+            /// <summary>
+            /// Get the template that created these subscription.
+            /// </summary>
+            public new CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget> Template
+            {
+                get
+                {
+                    return (CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget>)
+                        base.Template;
+                }
+            }
+
+            private SourceTargetMapping<TItem, TTargetItem> _MappingExtension = new SourceTargetMapping<TItem, TTargetItem>();
+
+            private Dictionary<TItem, TTargetItem> _ItemTargetItemMapping = new Dictionary<TItem, TTargetItem>();
+
+            private readonly TTarget _Target;
+            /// <summary>
+            /// Get the object where the TargetCollection will be searched.
+            /// </summary>
+            public TTarget Target
+            {
+                get { return _Target; }
+            }
+
+            public IList TargetCollection
+            {
+                get
+                {
+                    return (IList)typeof(TTarget).GetProperty(Template.TargetCollection)
+                                                 .GetValue(_Target, null);
+                }
+            }
+
+            #region Holder Operations
+
+            private void AddMapping(TItem item, TTargetItem targetItem, int itemIndex)
+            {
+                _ItemTargetItemMapping.Add(item, targetItem);
+                _MappingExtension.AddMapping(item, targetItem);
+                
+                // concurrent protection
+                if (itemIndex > TargetCollection.Count)
+                {
+                    itemIndex = TargetCollection.Count;
+                }
+                
+                TargetCollection.Insert(itemIndex, targetItem);
+            }
+
+            private void RemoveMapping(TItem item)
+            {
+                TTargetItem target;
+                if (TryGetTarget(item, out target))
+                {
+                    _MappingExtension.RemoveMapping(item);
+                    _ItemTargetItemMapping.Remove(item);
+
+                    TargetCollection.Remove(target);
+                }
+            }
+
+            private bool TryGetTarget(TItem item, out TTargetItem target)
+            {
+                return _ItemTargetItemMapping.TryGetValue(item, out target);
+            }
+
+            #endregion
+
+            /// <inheritdoc />
+            protected override void AddItem(TItem item, int index)
+            {
+                TTargetItem targetItem = this.Template._CreateTarget.Invoke(item);
+
+                if (!Utils<TTargetItem>.AreEqual(targetItem, default(TTargetItem)))
+                {
+                    AddMapping(item, targetItem, index);
+                }
+
+                base.AddItem(item, index);
+            }
+
+            /// <inheritdoc />
+            protected override void RemoveItem(TItem item)
+            {
+                RemoveMapping(item);
+                base.RemoveItem(item);
+            }
+
+            protected override CollectionListenerTemplate<TItem, TSource>.CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs CreateArgs(TItem item)
+            {
+                TTargetItem target;
+
+                if (!TryGetTarget(item, out target))
+                {
+                    target = default(TTargetItem);
+                }
+
+                return new CollectionListenerSubscriptionEventArgs(this, item, target);
+            }
+
+            /// <summary>
+            /// Event args of <see cref="CollectionListenerSubscription"/>.
+            /// </summary>
+            public new class CollectionListenerSubscriptionEventArgs : CollectionListenerTemplate<TItem, TSource>.CollectionListenerSubscription.CollectionListenerSubscriptionEventArgs
+            {
+                /// <summary>
+                /// Default ctor for args.
+                /// </summary>
+                /// <param name="subscription">The subscription which create this event args.</param>
+                /// <param name="item">The item in the collection</param>
+                /// <param name="targetItem">The target item that correspond to item.</param>
+                public CollectionListenerSubscriptionEventArgs(CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget>.CollectionListenerSubscription subscription,
+                    TItem item, TTargetItem targetItem)
+                    : base(subscription, item)
+                {
+                    _TargetItem = targetItem;
+                }
+
+                private readonly TTargetItem _TargetItem;
+                /// <summary>
+                /// Get the target item.
+                /// </summary>
+                public TTargetItem TargetItem
+                {
+                    get { return _TargetItem; }
+                }
+
+                /// <summary>
+                /// Get the subscription that create these event args.
+                /// </summary>
+                public new CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget>.CollectionListenerSubscription Subscription
+                {
+                    get
+                    {
+                        return (CollectionListenerTemplate<TItem, TTargetItem, TSource, TTarget>.CollectionListenerSubscription)
+                            base.Subscription;
+                    }
+                }
+
+
+            }
+        }
+    }
+}
