@@ -25,9 +25,9 @@ namespace LanviVex
 		protected void AddDependency<R, T>(Expression<Func<R>> source, Expression<Func<T>> target)
 		{
 			PropertyChanged+= (s, args) => {
-				if (args.PropertyName == Utils.Utils.GetPropertyName(source))
+				if (args.PropertyName == GetPropertyName(source))
 				{
-					PropertyChanged(this, new PropertyChangedEventArgs(Utils.Utils.GetPropertyName(target)));
+					PropertyChanged(this, new PropertyChangedEventArgs(GetPropertyName(target)));
 				}
 			};
 		}
