@@ -210,14 +210,15 @@ namespace LanviVex.Utils
 
             private void AddCollection()
             {
-                _Observed = Collection as INotifyCollectionChanged;
+                IEnumerable<TItem> collection = Collection;
+                _Observed = collection as INotifyCollectionChanged;
                 if (_Observed != null)
                 {
                     _Observed.CollectionChanged += OnCollectionChanged;
                 }
 
                 int index = 0;
-                foreach (TItem item in Collection)
+                foreach (TItem item in collection)
                 {
                     AddItem(item, index);
                     index++;
