@@ -128,11 +128,15 @@ namespace LanviVex.UnitTests
             template.CreateTargetItem(m => new View { Name = "new" });
             Assert.NotSame(first, view.Items[0]);
             Assert.Equal("r,s", Names(view.Items));
+            model.Items.Add(model.Items[0]);
+            Assert.Equal("r,s,r", Names(view.Items));
+            model.Items.RemoveAt(0);
+            Assert.Equal("s,r", Names(view.Items));
 
             bind.Dispose();
             model.Items.Add(new Model { Name = "t" });
             model.Items[0].Name = "x";
-            Assert.Equal("r,s", Names(view.Items));
+            Assert.Equal("s,r", Names(view.Items));
         }
 
         [Fact]

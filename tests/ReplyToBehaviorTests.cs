@@ -59,6 +59,15 @@ namespace LanviVex.UnitTests
 
                 Assert.Equal(replyTo, reply.Headers.To);
                 Assert.Equal(messageId, reply.Headers.RelatesTo);
+
+                request = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "http://tempuri.org/IEcho/Echo",
+                    XmlReader.Create(new StringReader("<Echo xmlns=\"http://tempuri.org/\"><text>again</text></Echo>")));
+                request.Headers.To = new Uri(address);
+                request.Headers.MessageId = messageId = new UniqueId();
+                reply = channel.Request(request);
+
+                Assert.False(reply.IsFault);
+                Assert.Equal(messageId, reply.Headers.RelatesTo);
             }
             finally
             {

@@ -51,6 +51,8 @@ namespace LanviVex.UnitTests
             Assert.Equal(path, fromString.FullName);
             Assert.Equal(new Uri(path), uriToDirectory.InvertTransform(fromString));
             Assert.Equal(path, stringToDirectory.InvertTransform(fromUri));
+            string spaced = Path.Combine(path, "my files");
+            Assert.Equal(spaced, ((DirectoryInfo)uriToDirectory.Transform(new Uri(spaced))).FullName);
         }
 
         private class Length : TypedTypeTransform<string, int>

@@ -44,6 +44,12 @@ namespace LanviVex.UnitTests
             project.CompileFailed += (s, e) => failed = true;
             Assert.False(project.Build());
             Assert.True(failed);
+
+            string single = Path.Combine(copy.FullName, "Single.csproj");
+            File.WriteAllText(single, "<Project>\n  <PropertyGroup>\n    <OutputPath>out\\</OutputPath>\n    <AssemblyName>Single</AssemblyName>\n  </PropertyGroup>\n</Project>");
+            Project one = new Project(new FileInfo(single));
+            Assert.False(one.IsDebugCompiled);
+            Assert.Equal(one.OutputDebugAssembly.FullName, one.OutputReleaseAssembly.FullName);
             creator.Dispose(copy);
         }
     }

@@ -80,11 +80,12 @@ namespace LanviVex.Utils
         protected T GetListener<T>(string name, Func<T> createListener) where T : IListenerTemplate
         {
             IListenerTemplate template;
+            string key = typeof(T).FullName + ":" + name;
             
-            if (!_ListenerTemplatesByName.TryGetValue(name, out template))
+            if (!_ListenerTemplatesByName.TryGetValue(key, out template))
             {
                 template = createListener();
-                AddIListenerTemplate(name, template);
+                AddIListenerTemplate(key, template);
             }
 
             return (T)template;

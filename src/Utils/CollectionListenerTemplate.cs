@@ -575,8 +575,11 @@ namespace LanviVex.Utils
 
             private void AddMapping(TItem item, TTargetItem targetItem, int itemIndex)
             {
-                _ItemTargetItemMapping.Add(item, targetItem);
-                _MappingExtension.AddMapping(item, targetItem);
+                if (!_ItemTargetItemMapping.ContainsKey(item))
+                {
+                    _ItemTargetItemMapping.Add(item, targetItem);
+                    _MappingExtension.AddMapping(item, targetItem);
+                }
                 
                 // concurrent protection
                 if (itemIndex > TargetCollection.Count)
@@ -592,10 +595,13 @@ namespace LanviVex.Utils
                 TTargetItem target;
                 if (TryGetTarget(item, out target))
                 {
+                    TargetCollection.Remove(target);
+                    if (TargetCollection.Contains(target))
+                    {
+                        return;
+                    }
                     _MappingExtension.RemoveMapping(item);
                     _ItemTargetItemMapping.Remove(item);
-
-                    TargetCollection.Remove(target);
                 }
             }
 
@@ -609,7 +615,11 @@ namespace LanviVex.Utils
             /// <inheritdoc />
             protected override void AddItem(TItem item, int index)
             {
-                TTargetItem targetItem = this.Template._CreateTarget.Invoke(item);
+                TTargetItem targetItem;
+                if (!TryGetTarget(item, out targetItem))
+                {
+                    targetItem = this.Template._CreateTarget.Invoke(item);
+                }
 
                 if (!Utils<TTargetItem>.AreEqual(targetItem, default(TTargetItem)))
                 {

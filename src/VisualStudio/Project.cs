@@ -92,7 +92,20 @@ namespace LanviVex.VisualStudio
             Match match2 = refex2.Match(text);
             string assemblyName = match2.Groups[1].Value;
             Match match1 = collection[0];
-            Match releaseMatch = collection[1];
+            Match releaseMatch = collection[collection.Count - 1];
+            foreach (Match output in collection)
+            {
+                string before = text.Substring(0, output.Index);
+                string group = before.Substring(before.LastIndexOf("<PropertyGroup"));
+                if (group.Contains("'Debug|"))
+                {
+                    match1 = output;
+                }
+                else if (group.Contains("'Release|"))
+                {
+                    releaseMatch = output;
+                }
+            }
 
             Func<Match, FileInfo> getFile = (match) =>
             {

@@ -49,6 +49,7 @@ namespace LanviVex.VisualStudio
             process.Start();
             process.WaitForExit();
             bool rvl = process.ExitCode == 0;
+            process.Dispose();
             if (rvl)
             {
                 OnCompiled();

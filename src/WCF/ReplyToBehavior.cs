@@ -37,7 +37,10 @@ namespace LanviVex.WCF
             public object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext instanceContext)
             {
                 EndpointAddress address = request.Headers.ReplyTo;
-                OperationContext.Current.OutgoingMessageHeaders.To = address.Uri;
+                if (address != null)
+                {
+                    OperationContext.Current.OutgoingMessageHeaders.To = address.Uri;
+                }
                 OperationContext.Current.OutgoingMessageHeaders.RelatesTo = request.Headers.MessageId;
                 return null;
             }
