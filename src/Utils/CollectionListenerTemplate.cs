@@ -595,8 +595,9 @@ namespace LanviVex.Utils
                 TTargetItem target;
                 if (TryGetTarget(item, out target))
                 {
-                    TargetCollection.Remove(target);
-                    if (TargetCollection.Contains(target))
+                    IList targetCollection = TargetCollection;
+                    targetCollection.Remove(target);
+                    if (targetCollection.Contains(target))
                     {
                         return;
                     }

@@ -95,8 +95,8 @@ namespace LanviVex.VisualStudio
             Match releaseMatch = collection[collection.Count - 1];
             foreach (Match output in collection)
             {
-                string before = text.Substring(0, output.Index);
-                string group = before.Substring(before.LastIndexOf("<PropertyGroup"));
+                int start = text.LastIndexOf("<PropertyGroup", output.Index);
+                string group = text.Substring(start, output.Index - start);
                 if (group.Contains("'Debug|"))
                 {
                     match1 = output;
