@@ -84,22 +84,21 @@ namespace LanviVex.VisualStudio
 
         private void ParseProject()
         {
-            Regex regex = new Regex("<OutputPath>([^<]*)</OutputPath>");
+            Regex outputPathRegex = new Regex("<OutputPath>([^<]*)</OutputPath>");
             string text = File.ReadAllText(Item.FullName);
-            MatchCollection collection = regex.Matches(text);
+            MatchCollection outputPaths = outputPathRegex.Matches(text);
             
-            Regex refex2 = new Regex("  <AssemblyName>([^<]*)</AssemblyName>");
-            Match match2 = refex2.Match(text);
-            string assemblyName = match2.Groups[1].Value;
-            Match match1 = collection[0];
-            Match releaseMatch = collection[collection.Count - 1];
-            foreach (Match output in collection)
+            Regex assemblyNameRegex = new Regex("  <AssemblyName>([^<]*)</AssemblyName>");
+            string assemblyName = assemblyNameRegex.Match(text).Groups[1].Value;
+            Match debugMatch = outputPaths[0];
+            Match releaseMatch = outputPaths[outputPaths.Count - 1];
+            foreach (Match output in outputPaths)
             {
                 int start = text.LastIndexOf("<PropertyGroup", output.Index);
                 string group = text.Substring(start, output.Index - start);
                 if (group.Contains("'Debug|"))
                 {
-                    match1 = output;
+                    debugMatch = output;
                 }
                 else if (group.Contains("'Release|"))
                 {
@@ -117,7 +116,7 @@ namespace LanviVex.VisualStudio
                 }
                 return new FileInfo(Path.Combine(di.FullName, assemblyName + ".exe"));
             };
-            _OutputDebugAssembly = getFile(match1);
+            _OutputDebugAssembly = getFile(debugMatch);
             _OutputReleaseAssembly = getFile(releaseMatch);
             
             _ShouldRefresh = false;
