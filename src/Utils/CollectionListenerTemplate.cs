@@ -500,8 +500,7 @@ namespace LanviVex.Utils
             {
                 if (e.PropertyName == NotifyPropertyChangedBase.GetPropertyName<Func<TItem, TTargetItem>>(() => Template.CreateTarget))
                 {
-                    int i;
-                    i = 0;
+                    int index = 0;
                     foreach (TItem item in Collection)
                     {
                         RemoveItem(item);
@@ -509,8 +508,8 @@ namespace LanviVex.Utils
                     
                     foreach (TItem item in Collection)
                     {
-                        AddItem(item, i);
-                        i++;
+                        AddItem(item, index);
+                        index++;
                     }
                 }
             }

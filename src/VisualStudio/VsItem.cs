@@ -48,9 +48,9 @@ namespace LanviVex.VisualStudio
             process.StartInfo = new ProcessStartInfo(DEFAULT_DEVENV) { Arguments = "\"" + _Item.FullName + "\" /rebuild" };
             process.Start();
             process.WaitForExit();
-            bool rvl = process.ExitCode == 0;
+            bool succeeded = process.ExitCode == 0;
             process.Dispose();
-            if (rvl)
+            if (succeeded)
             {
                 OnCompiled();
             }
@@ -59,7 +59,7 @@ namespace LanviVex.VisualStudio
                 OnCompiledFailed();
             }
 
-            return rvl;
+            return succeeded;
         }
 
         /// <summary>
