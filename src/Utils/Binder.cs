@@ -112,8 +112,7 @@ namespace LanviVex.Utils
         /// <returns></returns>
         public ISubscription Listen(object obj)
         {
-            Bind<TSource> binder = new Bind<TSource>(this, (TSource)obj);
-            return binder;
+            return new Bind<TSource>(this, (TSource)obj);
         }
 
     }
@@ -210,10 +209,8 @@ namespace LanviVex.Utils
         /// <returns></returns>
         public ISubscription Listen(object source, object target)
         {
-            Bind<TSource, TTarget> binder = new Bind<TSource, TTarget>(
+            return new Bind<TSource, TTarget>(
                 this, (TSource)source, (TTarget)target);
-            
-            return binder;
         }
     }
 

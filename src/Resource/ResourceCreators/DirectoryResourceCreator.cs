@@ -31,8 +31,7 @@ namespace LanviVex.Resource.ResourceCreators
 
         public static DirectoryInfo CopyDirectoryInThisDirectory(DirectoryInfo source, DirectoryInfo destination)
         {
-            DirectoryInfo current = destination;
-            current = current.CreateSubdirectory(source.Name);
+            DirectoryInfo current = destination.CreateSubdirectory(source.Name);
 
             foreach (FileInfo file in source.GetFiles())
             {
@@ -49,12 +48,12 @@ namespace LanviVex.Resource.ResourceCreators
 
         #region Abstract implementation
         /// <inheritdoc/>
-        protected override void DoDispose(DirectoryInfo type)
+        protected override void DoDispose(DirectoryInfo resource)
         {
-            if (type.Parent.Name.StartsWith(PREFIXE))
+            if (resource.Parent.Name.StartsWith(PREFIXE))
             {
-                DeleteContentOfDirectory(type.Parent);
-                type.Parent.Delete();
+                DeleteContentOfDirectory(resource.Parent);
+                resource.Parent.Delete();
             }
         }
 
