@@ -78,9 +78,7 @@ namespace LanviVex
 					throw new NotImplementedException();
 				}
 			}
-			string name = expr.Member.Name;
-
-			return name;
+			return expr.Member.Name;
 		}
 
 		/// <summary>
@@ -109,9 +107,7 @@ namespace LanviVex
 					throw new NotImplementedException();
 				}
 			}
-			string name = expr.Member.Name;
-
-			return name;
+			return expr.Member.Name;
 		}
 	}
 }
